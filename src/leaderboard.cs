@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.Networking;
+
+using UnityEngine.UI;
+
+
+public class leaderboard : MonoBehaviour
+{
+
+    void Start()
+    {
+      
+    }
+
+    public void BestScore()
+    {
+        Social.localUser.Authenticate(delegate (bool success1)
+        {
+            Social.ReportScore(PlayerPrefs.GetInt("best"), "YOUR_LEADERBOARD_ID", delegate (bool success)
+            {
+                return;
+            });
+            return;
+        });
+        Social.ShowLeaderboardUI();
+    }
+
+   
+}
