@@ -645,6 +645,10 @@ public partial class Bot : NetworkBehaviour
 
 	public Sprite[] Banner_Sprite;
 
+	public GameObject sold_pref;
+
+	public GameObject hasta_pref;
+
 	[Space(10f)]
 	public string Name;
 
@@ -662,6 +666,16 @@ public partial class Bot : NetworkBehaviour
 
 	public float t_change;
 
+	public Vector2 direction;
+
+	public Vector2 NowPos;
+
+	public Vector2 attack_dir;
+
+	public Vector3 c_attack;
+
+	public Vector3 mLastPosition;
+
 	[Space(10f)]
 	private bool once;
 
@@ -678,6 +692,8 @@ public partial class Bot : NetworkBehaviour
 	public bool Attack;
 
 	public bool InAttack;
+
+	public List<GameObject> AttackList;
 
 	public List<float> DistList;
 

@@ -4,6 +4,9 @@ public partial class Citizen : MonoBehaviour
 {
     public bool Is_Mob;
     public Transform targret_move;
+    public GameObject Area;
+    public Vector2 targret_random_in;
+    public GameObject Corpse;
     public float speed;
     public Animator anim;
     public bool move;

@@ -16,6 +16,8 @@ public partial class FastConnect : MonoBehaviour
     [Space(10f)]
     public Sprite[] sikn_sprite;
     public Image[] image_skin;
+    public GameObject skins;
+    public GameObject menu;
     string v = string.Empty;
     void Start()
     {

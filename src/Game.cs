@@ -5,6 +5,11 @@ public partial class Game : MonoBehaviour
 {
     public Rigidbody2D Area;
     public float swipeDistVertical;
+    public GameObject area_pref;
+    public GameObject sold_pref;
+    public Vector2 startPos;
+    public Vector2 NowPos;
+    public Vector2 direction;
     [Space(10f)]
     bool once;
     bool once_x;

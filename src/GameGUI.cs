@@ -8,6 +8,7 @@ public partial class GameGUI : MonoBehaviour
     public Text LosePlace;
     public Text GiveBlood;
     public Text DestroyName;
+    public GameObject[] GUIs;
     void Start()
     {
         SetDestroyName("Max");
@@ -58,6 +59,11 @@ public partial class GameGUI : MonoBehaviour
     public void SetDestroyName(string s)
     {
         DestroyName.text = s;
+    }
+    public void AdOn()
+    {
+        GameObject.Find("Ad").GetComponent<Ad>().RequestInterstitial();
+        GameObject.Find("Ad").GetComponent<Ad>().ShowInterstitial();
     }
     public IEnumerator SkipUI(GameObject g)
     {

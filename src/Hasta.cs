@@ -4,6 +4,7 @@ using UnityEngine.Networking;
 public partial class Hasta : NetworkBehaviour
 {
     public float speed;
+    public GameObject IgnoreObject;
     bool candamage = true;
     void FixedUpdate()
     {
