@@ -95,7 +95,9 @@ public static class Scenes
         Add<TextMesh>("text", default, bot.transform).gameObject.AddComponent<MeshRenderer>();
         TextMesh label = Add<TextMesh>("name", default, bot.transform);
         label.gameObject.AddComponent<MeshRenderer>();
-        label.gameObject.AddComponent<LayerText>().SortLayer = 1000;
+        LayerText layer = label.gameObject.AddComponent<LayerText>();
+        layer.SortLayer = 1000;
+        layer.SortingLayerID = 1;
         Add<SpriteRenderer>("shadow", default, bot.transform);
         Add<SpriteRenderer>("banner", default, bot.transform);
 
