@@ -37,6 +37,7 @@ public static class Scenes
         Citizen figure = Add<Citizen>("citizen");
         figure.sprite = figure.gameObject.AddComponent<SpriteRenderer>();
         figure.anim = figure.gameObject.AddComponent<Animator>();
+        figure.speed = 1f;
         figure.fx = Art("fx", 2);
         figure.Corpse = Host.Prefab(corpse.gameObject);
         return Host.Prefab(figure.gameObject);

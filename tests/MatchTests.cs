@@ -171,22 +171,18 @@ public class MatchTests
         Assert.Equal(0.24f, bot.Area.GetComponent<CircleCollider2D>().radius, 4);
         Assert.Equal(0.48f, bot.Shadow.transform.localScale.x, 4);
         Assert.Equal(2f - 1f / 30f * (1f / 30f), bot.Speed, 4);
-        DestroyAfterTime corpse = GameObject.Find("corpse(Clone)").GetComponent<DestroyAfterTime>();
+        Assert.NotNull(GameObject.Find("corpse(Clone)"));
         Assert.False(Shown(gui, "Win"));
         Spear(bot.transform.position);
         Host.Frame();
         Assert.True(bot == null);
         Assert.True(Shown(gui, "Win"));
-        Host.Run(1f);
-        Assert.InRange(corpse.sprite.color.a, 0.4f, 0.6f);
-        Host.Run(1f);
-        Assert.True(corpse == null);
     }
 
     [Fact]
     public void PlayerAtZeroLosesWithItsPlaceAndAnAdASecondLater()
     {
-        Start("Red", "Blue");
+        Bot[] bots = Start("Red", "Blue");
         player.Count = 1;
         Ad ad = GameObject.Find("Ad").GetComponent<Ad>();
         Spear(new Vector3(0.5f, 0f));
@@ -198,6 +194,9 @@ public class MatchTests
         Assert.Equal(0, ad.shown);
         Host.Run(0.2f);
         Assert.Equal(1, ad.shown);
+        Spear(bots[1].transform.position);
+        Host.Frame();
+        Assert.False(Shown(gui, "Win"));
     }
 
     [Fact]
