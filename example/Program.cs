@@ -154,9 +154,11 @@ public static class Program
     // Prints the scene's state when it has changed, looked at every `every` seconds of game time.
     static void Print(Func<string> state, float every = 0f)
     {
-        if (Time.time + 1e-4f < next || state() == shown) return;
+        if (Time.time + 1e-4f < next) return;
+        string now = state();
+        if (now == shown) return;
         next = Time.time + every;
-        shown = state();
+        shown = now;
         Console.WriteLine($"{Time.time,6:F2}s  {shown}");
     }
 

@@ -160,7 +160,7 @@ namespace UnityEngine
         static readonly List<(MonoBehaviour owner, IEnumerator routine, float due)> routines = new List<(MonoBehaviour, IEnumerator, float)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
-        internal static List<GameObject> Scene => objects.Where(g => g.InScene).ToList();
+        internal static IEnumerable<GameObject> Scene => objects.Where(g => g.InScene);
 
         // Keeps an object and its children out of the scene, as a prefab asset that Instantiate copies.
         public static GameObject Prefab(GameObject g)
@@ -201,23 +201,20 @@ namespace UnityEngine
             foreach (MonoBehaviour s in Scripts(true)) Call(s, "FixedUpdate");
             foreach (GameObject g in Scene) g.GetComponent<Rigidbody2D>()?.Step();
             foreach (MonoBehaviour s in Scripts(true)) Call(s, "Update");
-            float now = Time.time + Eps;
-            foreach (var r in routines.Where(r => r.due <= now).ToList())
-            {
-                routines.Remove(r);
+            foreach (var r in Due(routines, r => r.due))
                 if (r.owner != null) Resume(r.owner, r.routine);
-            }
-            foreach (var i in invokes.Where(i => i.due <= now).ToList())
-            {
-                invokes.Remove(i);
+            foreach (var i in Due(invokes, i => i.due))
                 if (i.owner != null) Call(i.owner, i.method);
-            }
-            foreach (var d in destroys.Where(d => d.due <= now).ToList())
-            {
-                destroys.Remove(d);
-                Kill(d.obj);
-            }
+            foreach (var d in Due(destroys, d => d.due)) Kill(d.obj);
             frame++;
+        }
+
+        // Takes out of pending what is due by this frame's time.
+        static List<T> Due<T>(List<T> pending, Func<T, float> due)
+        {
+            List<T> now = pending.Where(p => due(p) <= Time.time + Eps).ToList();
+            pending.RemoveAll(now.Contains);
+            return now;
         }
 
         static List<MonoBehaviour> Scripts(bool started) =>

@@ -62,7 +62,7 @@ namespace Barebones.MasterServer
             public static class Matchmaker
             {
                 public static void FindGames(Action<List<GameInfoPacket>> callback) =>
-                    callback(new List<GameInfoPacket>(MasterServer.Running ? MasterServer.Rooms : new List<GameInfoPacket>()));
+                    callback(MasterServer.Running ? new List<GameInfoPacket>(MasterServer.Rooms) : new List<GameInfoPacket>());
             }
 
             public static class Rooms

@@ -12,12 +12,12 @@ namespace UnityEngine
         public WWW(string url)
         {
             string local = Environment.GetEnvironmentVariable("WWW_HOST");
-            if (string.IsNullOrEmpty(local) || !new Uri("http://" + local).IsLoopback)
+            Uri at = string.IsNullOrEmpty(local) ? null : new Uri("http://" + local);
+            if (at == null || !at.IsLoopback)
             {
                 error = "WWW_HOST does not name this machine: nothing fetched";
                 return;
             }
-            Uri at = new Uri("http://" + local);
             try
             {
                 using HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
