@@ -396,6 +396,8 @@ public partial class Bot : NetworkBehaviour
 
 	private void HastaThrow(Vector3 vec, Vector2 dir)
 	{
+		// Each volley uses up one held spear.
+		this.Hasts -= 1f;
 		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.hasta_pref, new Vector3(vec.x, vec.y, 0f), this.hasta_pref.transform.rotation);
 		// 57.29578 converts radians to degrees. Each spear gets its own ±0.08 jitter on the aim
 		// vector.

@@ -76,7 +76,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void BotTakesASpearAndThrowsAVolleyAtAStrongerRival()
+    public void BotTakesASpearAndThrowsOneVolleyForItAtAStrongerRival()
     {
         Bot bot = Start("Red")[0];
         GameObject pickup = Pickup("Hasta", bot.transform.position);
@@ -88,6 +88,8 @@ public class MatchTests
         Host.Run(0.3f);
         Assert.Equal(29, player.Count);
         Assert.Equal(0.9f, System.Math.Abs(GameObject.Find("hasta(Clone)").transform.position.y), 1);
+        Host.Run(4f);
+        Assert.Equal(29, player.Count);
     }
 
     [Fact]
