@@ -39,9 +39,8 @@ public partial class Game : MonoBehaviour
         Citizen c_citizen = capa.GetComponent<Citizen>();
         c_citizen.targret_move = Area.transform;
         citizen.Add(c_citizen);
-        // State is copied from the first figure only once the group has more than two members; the
-        // first two keep prefab defaults.
-        if (citizen.Count > 2)
+        // From the second figure on, state is copied from the first; the first keeps prefab defaults.
+        if (citizen.Count > 1)
         {
             c_citizen.move = citizen[0].move;
             if (citizen[0].move)

@@ -36,14 +36,14 @@ public class OfflineTests
     }
 
     [Fact]
-    public void MobsInReachBecomeFiguresAndFromTheThirdOnCopyTheFirst()
+    public void MobsInReachBecomeFiguresThatCopyTheFirst()
     {
-        bool? thirdCopied = null;
+        bool? secondCopied = null;
         Scenes.Swipe(from, right, 3.2f, () =>
         {
-            if (game.citizen.Count == 3) thirdCopied ??= game.citizen[2].move && !game.citizen[1].move;
+            if (game.citizen.Count == 2) secondCopied ??= game.citizen[1].move;
         });
-        Assert.True(thirdCopied);
+        Assert.True(secondCopied);
         Assert.Equal(4, game.citizen.Count);
         Assert.Null(GameObject.Find("mob"));
     }
