@@ -20,9 +20,12 @@ public class leaderboard : MonoBehaviour
             {
                 return;
             });
+            if (success1)
+            {
+                Social.ShowLeaderboardUI();
+            }
             return;
         });
-        Social.ShowLeaderboardUI();
     }
 
    
