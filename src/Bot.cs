@@ -398,25 +398,24 @@ public partial class Bot : NetworkBehaviour
 	{
 		// Each volley uses up one held spear.
 		this.Hasts -= 1f;
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.hasta_pref, new Vector3(vec.x, vec.y, 0f), this.hasta_pref.transform.rotation);
-		// 57.29578 converts radians to degrees. Each spear gets its own ±0.08 jitter on the aim
-		// vector.
-		gameObject.transform.rotation = Quaternion.AngleAxis(Mathf.Atan2(dir.y + UnityEngine.Random.Range(-0.08f, 0.08f), dir.x + UnityEngine.Random.Range(-0.08f, 0.08f)) * 57.29578f, Vector3.forward);
+		GameObject spear = UnityEngine.Object.Instantiate<GameObject>(this.hasta_pref, new Vector3(vec.x, vec.y, 0f), this.hasta_pref.transform.rotation);
+		// Each spear gets its own ±0.08 jitter on the aim vector.
+		spear.transform.rotation = Quaternion.AngleAxis(Mathf.Atan2(dir.y + UnityEngine.Random.Range(-0.08f, 0.08f), dir.x + UnityEngine.Random.Range(-0.08f, 0.08f)) * Mathf.Rad2Deg, Vector3.forward);
 		// Spears ignore this crowd's own area so they do not hit the thrower.
-		gameObject.GetComponent<Hasta>().IgnoreObject = this.Area.gameObject;
-		NetworkServer.Spawn(gameObject);
-		GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(this.hasta_pref, new Vector3(vec.x, vec.y, 0f), this.hasta_pref.transform.rotation);
-		gameObject2.transform.rotation = Quaternion.AngleAxis(Mathf.Atan2(dir.y + UnityEngine.Random.Range(-0.08f, 0.08f), dir.x + UnityEngine.Random.Range(-0.08f, 0.08f)) * 57.29578f, Vector3.forward);
+		spear.GetComponent<Hasta>().IgnoreObject = this.Area.gameObject;
+		NetworkServer.Spawn(spear);
+		GameObject rightSpear = UnityEngine.Object.Instantiate<GameObject>(this.hasta_pref, new Vector3(vec.x, vec.y, 0f), this.hasta_pref.transform.rotation);
+		rightSpear.transform.rotation = Quaternion.AngleAxis(Mathf.Atan2(dir.y + UnityEngine.Random.Range(-0.08f, 0.08f), dir.x + UnityEngine.Random.Range(-0.08f, 0.08f)) * Mathf.Rad2Deg, Vector3.forward);
 		// dir is not normalized, so the side spears sit 0.3 times the distance to the target off
 		// the centre line. At distance 2 they sit 0.6 to each side.
-		gameObject2.transform.position += new Vector3(dir.y, -dir.x, 0f) * 0.3f;
-		gameObject2.GetComponent<Hasta>().IgnoreObject = this.Area.gameObject;
-		NetworkServer.Spawn(gameObject2);
-		GameObject gameObject3 = UnityEngine.Object.Instantiate<GameObject>(this.hasta_pref, new Vector3(vec.x, vec.y, 0f), this.hasta_pref.transform.rotation);
-		gameObject3.transform.rotation = Quaternion.AngleAxis(Mathf.Atan2(dir.y + UnityEngine.Random.Range(-0.08f, 0.08f), dir.x + UnityEngine.Random.Range(-0.08f, 0.08f)) * 57.29578f, Vector3.forward);
-		gameObject3.transform.position += new Vector3(-dir.y, dir.x, 0f) * 0.3f;
-		gameObject3.GetComponent<Hasta>().IgnoreObject = this.Area.gameObject;
-		NetworkServer.Spawn(gameObject3);
+		rightSpear.transform.position += new Vector3(dir.y, -dir.x, 0f) * 0.3f;
+		rightSpear.GetComponent<Hasta>().IgnoreObject = this.Area.gameObject;
+		NetworkServer.Spawn(rightSpear);
+		GameObject leftSpear = UnityEngine.Object.Instantiate<GameObject>(this.hasta_pref, new Vector3(vec.x, vec.y, 0f), this.hasta_pref.transform.rotation);
+		leftSpear.transform.rotation = Quaternion.AngleAxis(Mathf.Atan2(dir.y + UnityEngine.Random.Range(-0.08f, 0.08f), dir.x + UnityEngine.Random.Range(-0.08f, 0.08f)) * Mathf.Rad2Deg, Vector3.forward);
+		leftSpear.transform.position += new Vector3(-dir.y, dir.x, 0f) * 0.3f;
+		leftSpear.GetComponent<Hasta>().IgnoreObject = this.Area.gameObject;
+		NetworkServer.Spawn(leftSpear);
 	}
 
 	[ClientRpc]

@@ -82,6 +82,8 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float Rad2Deg = 57.29578f;
+
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);
     }
 
