@@ -43,7 +43,7 @@ public partial class Bot : NetworkBehaviour
 		{
 			// Regeneration per fixed step is deltaTime plus 2/Count/20. At Count 10 that adds 0.01
 			// on top of deltaTime. Smaller crowds recover faster.
-			this.Energy += Time.deltaTime + 2f / (float)this.Count / 20f;
+			this.Energy += Time.deltaTime + 2f / this.Count / 20f;
 		}
 		if (this.Attack && !this.InAttack)
 		{
@@ -111,7 +111,7 @@ public partial class Bot : NetworkBehaviour
 		}
 		// Pickup reach grows with crowd size: 0.3 plus 0.05 per citizen. The break limits pickups
 		// to one per step.
-		Collider2D[] nearby = Physics2D.OverlapCircleAll(this.Area.transform.position, 0.3f + (float)this.citizen.Count / 20f);
+		Collider2D[] nearby = Physics2D.OverlapCircleAll(this.Area.transform.position, 0.3f + this.citizen.Count / 20f);
 		for (int j = 0; j < nearby.Length; j++)
 		{
 			GameObject other = nearby[j].gameObject;
@@ -375,17 +375,17 @@ public partial class Bot : NetworkBehaviour
 			this.BannerText.text = string.Empty + this.citizen.Count;
 			// Radius is 0.2 plus 0.04 per citizen: 10 citizens give 0.6. The shadow diameter
 			// matches twice the radius.
-			this.Area.GetComponent<CircleCollider2D>().radius = 0.2f + (float)this.citizen.Count / 25f;
+			this.Area.GetComponent<CircleCollider2D>().radius = 0.2f + this.citizen.Count / 25f;
 			this.Shadow.transform.localScale = new Vector3(this.Area.GetComponent<CircleCollider2D>().radius * 2f, this.Area.GetComponent<CircleCollider2D>().radius * 2f, 1f);
 			if (this.citizen.Count < 35)
 			{
 				// Speed falls with the square of the crowd share of 30. At 15 citizens it is 2 -
 				// 0.25 = 1.75. At 34 it is about 0.72.
-				this.Speed = 2f - (float)this.citizen.Count / 30f * ((float)this.citizen.Count / 30f);
+				this.Speed = 2f - this.citizen.Count / 30f * (this.citizen.Count / 30f);
 			}
 			else
 			{
-				this.Speed = 0.5f - (float)this.Count / 100f;
+				this.Speed = 0.5f - this.Count / 100f;
 			}
 			for (int j = 0; j < this.citizen.Count; j++)
 			{
@@ -442,14 +442,14 @@ public partial class Bot : NetworkBehaviour
 				component.sprite.flipX = this.citizen[0].sprite.flipX;
 			}
 			this.citizen.Add(component);
-			this.Area.GetComponent<CircleCollider2D>().radius = 0.2f + (float)this.citizen.Count / 25f;
+			this.Area.GetComponent<CircleCollider2D>().radius = 0.2f + this.citizen.Count / 25f;
 			if (this.citizen.Count < 35)
 			{
-				this.Speed = 2f - (float)this.citizen.Count / 30f * ((float)this.citizen.Count / 30f);
+				this.Speed = 2f - this.citizen.Count / 30f * (this.citizen.Count / 30f);
 			}
 			else
 			{
-				this.Speed = 0.8f - (float)this.Count / 100f;
+				this.Speed = 0.8f - this.Count / 100f;
 			}
 			for (int i = 0; i < this.citizen.Count; i++)
 			{
@@ -470,10 +470,10 @@ public partial class Bot : NetworkBehaviour
 		if (this.Count < 50)
 		{
 			this.Count++;
-			this.Area.GetComponent<CircleCollider2D>().radius = 0.2f + (float)this.Count / 25f;
+			this.Area.GetComponent<CircleCollider2D>().radius = 0.2f + this.Count / 25f;
 			if (this.Count < 35)
 			{
-				this.Speed = 2f - (float)this.Count / 30f * ((float)this.Count / 30f);
+				this.Speed = 2f - this.Count / 30f * (this.Count / 30f);
 			}
 			else
 			{
@@ -488,14 +488,14 @@ public partial class Bot : NetworkBehaviour
 		if (this.Count > 0)
 		{
 			this.Count -= c;
-			this.Area.GetComponent<CircleCollider2D>().radius = 0.2f + (float)this.Count / 25f;
+			this.Area.GetComponent<CircleCollider2D>().radius = 0.2f + this.Count / 25f;
 			if (this.Count < 35)
 			{
-				this.Speed = 2f - (float)this.Count / 30f * ((float)this.Count / 30f);
+				this.Speed = 2f - this.Count / 30f * (this.Count / 30f);
 			}
 			else
 			{
-				this.Speed = 0.8f - (float)this.Count / 100f;
+				this.Speed = 0.8f - this.Count / 100f;
 			}
 			this.RpcApplyAttack(c);
 			// The bot is untagged first so tag searches skip it, then the win check runs, then it

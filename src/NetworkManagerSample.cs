@@ -10,7 +10,7 @@ public class NetworkManagerSample : NetworkManager
 		{
 			// Bots start 3 units from the centre, evenly round a circle. The index is the bot's colour,
 			// an index into its banner sprites.
-			Vector3 position = Quaternion.AngleAxis(360f * (float)i / (float)this.BotNames.Length, Vector3.forward) * new Vector3(3f, 0f, 0f);
+			Vector3 position = Quaternion.AngleAxis(360f * i / this.BotNames.Length, Vector3.forward) * new Vector3(3f, 0f, 0f);
 			GameObject bot = UnityEngine.Object.Instantiate<GameObject>(this.bot_pref, position, this.bot_pref.transform.rotation);
 			NetworkServer.Spawn(bot);
 			bot.GetComponent<Bot>().StartBot(i, this.BotNames[i]);
