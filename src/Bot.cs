@@ -426,22 +426,22 @@ public partial class Bot : NetworkBehaviour
 		{
 			this.PlayAudioClip(this.add_clip, 1f);
 			this.Count++;
-			Citizen component = UnityEngine.Object.Instantiate<GameObject>(this.sold_pref, this.Area.transform.position, this.sold_pref.transform.rotation).GetComponent<Citizen>();
-			component.targret_move = this.Area.transform;
-			component.Area = this.Area.gameObject;
+			Citizen newCitizen = UnityEngine.Object.Instantiate<GameObject>(this.sold_pref, this.Area.transform.position, this.sold_pref.transform.rotation).GetComponent<Citizen>();
+			newCitizen.targret_move = this.Area.transform;
+			newCitizen.Area = this.Area.gameObject;
 			// A new citizen copies movement, speed and facing from the first one so it joins in
 			// step.
 			if (this.citizen.Count >= 1)
 			{
-				component.move = this.citizen[0].move;
+				newCitizen.move = this.citizen[0].move;
 				if (this.citizen[0].move)
 				{
-					component.StartMove();
+					newCitizen.StartMove();
 				}
-				component.speed = this.citizen[0].speed;
-				component.sprite.flipX = this.citizen[0].sprite.flipX;
+				newCitizen.speed = this.citizen[0].speed;
+				newCitizen.sprite.flipX = this.citizen[0].sprite.flipX;
 			}
-			this.citizen.Add(component);
+			this.citizen.Add(newCitizen);
 			this.Area.GetComponent<CircleCollider2D>().radius = 0.2f + this.citizen.Count / 25f;
 			if (this.citizen.Count < 35)
 			{
@@ -503,8 +503,7 @@ public partial class Bot : NetworkBehaviour
 			if (this.Count <= 0)
 			{
 				base.gameObject.tag = "Untagged";
-				NetworkManagerSample component = GameObject.Find("NetworkManager").GetComponent<NetworkManagerSample>();
-				component.CheckToWin();
+				GameObject.Find("NetworkManager").GetComponent<NetworkManagerSample>().CheckToWin();
 				this.StartGame = false;
 				NetworkServer.Destroy(base.gameObject);
 			}

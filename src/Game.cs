@@ -105,8 +105,7 @@ public partial class Game : MonoBehaviour
         if (Input.touchCount > 0)
         {
             Touch touch = Input.GetTouch(0);
-            Touch theTouch = Input.GetTouch(0);
-            if (theTouch.phase == TouchPhase.Began)
+            if (touch.phase == TouchPhase.Began)
             {
                 // startPos changes only when a touch begins; later frames measure the drag from
                 // that point.
