@@ -310,7 +310,7 @@ public partial class Bot : NetworkBehaviour
 		else if (!this.Attack)
 		{
 			// Stand still when there is no target and no charge pending.
-			this.direction = new Vector2(0f, 0f);
+			this.direction = Vector2.zero;
 		}
 	}
 

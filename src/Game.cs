@@ -167,7 +167,7 @@ public partial class Game : MonoBehaviour
                 {
                     citizen[i].RandomPos();
                 }
-                direction = new Vector2(0f, 0f);
+                direction = Vector2.zero;
             }
         }
     }

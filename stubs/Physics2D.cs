@@ -27,12 +27,12 @@ namespace UnityEngine
         public void Sleep()
         {
             pending = null;
-            velocity = new Vector2(0f, 0f);
+            velocity = Vector2.zero;
         }
 
         internal void Step()
         {
-            velocity = pending.HasValue ? (pending.Value - position) / Time.deltaTime : new Vector2(0f, 0f);
+            velocity = pending.HasValue ? (pending.Value - position) / Time.deltaTime : Vector2.zero;
             if (pending.HasValue) transform.position = new Vector3(pending.Value.x, pending.Value.y, transform.position.z);
             pending = null;
         }
