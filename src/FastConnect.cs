@@ -18,7 +18,7 @@ public partial class FastConnect : MonoBehaviour
     public Image[] image_skin;
     public GameObject skins;
     public GameObject menu;
-    string v = string.Empty;
+    string serverVersion = string.Empty;
     void Start()
     {
         // The skin index must be a valid index into sikn_sprite; an unset key gives 0.
@@ -102,9 +102,10 @@ public partial class FastConnect : MonoBehaviour
         // Only the first listed game is ever tried.
         if (games.Count > 0)
         {
-            // If the game has no "v" property, v becomes null and counts as a version mismatch.
-            games[0].Properties.TryGetValue("v", out v);
-            if (v == Application.version)
+            // If the game has no "v" property, serverVersion becomes null and counts as a version
+            // mismatch.
+            games[0].Properties.TryGetValue("v", out serverVersion);
+            if (serverVersion == Application.version)
             {
                 // The button is turned back on after 2 seconds whatever the result, or at once by
                 // OnPassReceived when no pass arrives.

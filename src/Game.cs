@@ -70,8 +70,8 @@ public partial class Game : MonoBehaviour
                 // direction is a unit vector or zero, so the area moves 1 unit per second while a
                 // finger is held.
                 Area.MovePosition(Area.position + direction * Time.deltaTime);
-                Vector2 a = Area.GetRelativePointVelocity(Area.transform.position);
-                if (a.magnitude > .1f && !Obstacle)
+                Vector2 velocity = Area.GetRelativePointVelocity(Area.transform.position);
+                if (velocity.magnitude > .1f && !Obstacle)
                 {
                     // once makes the start and stop edge-triggered, so animations are not
                     // restarted every frame.
@@ -140,8 +140,8 @@ public partial class Game : MonoBehaviour
 
             }
 
-            Vector2 v2 = touch.position - startPos;
-            direction = v2.normalized;
+            Vector2 swipe = touch.position - startPos;
+            direction = swipe.normalized;
 
 
             // The probe covers 0.52 to 0.57 from the area's centre along the swipe, just past its

@@ -14,13 +14,13 @@ public class leaderboard : MonoBehaviour
 
     public void BestScore()
     {
-        Social.localUser.Authenticate(delegate (bool success1)
+        Social.localUser.Authenticate(delegate (bool authenticated)
         {
             Social.ReportScore(PlayerPrefs.GetInt("best"), "YOUR_LEADERBOARD_ID", delegate (bool success)
             {
                 return;
             });
-            if (success1)
+            if (authenticated)
             {
                 Social.ShowLeaderboardUI();
             }
