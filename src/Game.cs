@@ -161,7 +161,7 @@ public partial class Game : MonoBehaviour
                 Obstacle = false;
             }
             // On release every figure picks a new offset and the area stops.
-            if (Input.GetTouch(0).phase == TouchPhase.Ended)
+            if (touch.phase == TouchPhase.Ended)
             {
                 for (int i = 0; i < citizen.Count; i++)
                 {
